@@ -62,10 +62,6 @@ namespace AnswerCloudLogicService
                             Security = {Mode = SecurityMode.None},
                             ReceiveTimeout = new TimeSpan(1, 0, 0, 0),
                             SendTimeout = new TimeSpan(1, 0, 0, 0),
-                            ReliableSession =
-                                {
-                                    InactivityTimeout = new TimeSpan(1, 0, 0, 0)
-                                },
                             MaxReceivedMessageSize = 2147483647,
                             ReaderQuotas =
                                 new XmlDictionaryReaderQuotas
@@ -135,6 +131,7 @@ namespace AnswerCloudLogicService
         private void InitializeComponent()
         {
             this.ServiceName = "Service1";
+            this.CanPauseAndContinue = true;
         }
 
         #endregion

@@ -1,0 +1,7 @@
+namespace AnswerCloudKnownObjects.enums
+{
+    public enum RequestType
+    {
+        Classifier
+    }
+}
