@@ -8,8 +8,7 @@ using System.Reflection;
 namespace AnswerCloudServer.DynamicUpdate
 {
     /// <summary>
-    /// Calls the logic in the newest assembly of the service's folder that matches LogicAssemblyPattern,
-    /// loaded from its bytes so that a newer file can be dropped in while the service runs.
+    /// Calls the newest LogicAssemblyPattern file of the service's folder, loaded from its bytes to stay replaceable.
     /// </summary>
     public static class DynamicInvoke
     {
@@ -29,13 +28,12 @@ namespace AnswerCloudServer.DynamicUpdate
         public static object InvokeMethod(string assemblyName, string typeName, string methodName, object[] parameters)
         {
             Assembly assembly;
-            var key = assemblyName + File.GetLastWriteTimeUtc(assemblyName).Ticks;
             lock (loadedAssemblies)
             {
-                if (!loadedAssemblies.TryGetValue(key, out assembly))
+                if (!loadedAssemblies.TryGetValue(assemblyName, out assembly))
                 {
                     assembly = Assembly.Load(File.ReadAllBytes(assemblyName));
-                    loadedAssemblies[key] = assembly;
+                    loadedAssemblies[assemblyName] = assembly;
                 }
             }
             var type = assembly.GetTypes().First(t => t.Name == typeName);

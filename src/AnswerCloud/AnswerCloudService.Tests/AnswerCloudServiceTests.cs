@@ -38,7 +38,7 @@ namespace AnswerCloudService.Tests
                 Assert.Null(channel.GetServiceData(RequestType.Classifier, ""));
                 Signal("USR1", lockFile);
                 Signal("USR2", lockFile);
-                Assert.Equal("sport", Classify(factory, "the team scored a goal"));
+                Assert.Equal("sport", channel.GetServiceData(RequestType.Classifier, "the team scored a goal"));
             }
             finally
             {
