@@ -83,6 +83,7 @@ namespace AnswerCloudLogicService
             {
                 EventLog.WriteEntry("Application Error", "AnswerCloud abort. error: " + exc.Message + "\r\n" + exc.StackTrace, EventLogEntryType.Error);
                 serviceHost.Abort();
+                throw;
             }
         }
 
