@@ -62,7 +62,7 @@ namespace AnswerCloudLogicService
                             Security = {Mode = SecurityMode.None},
                             ReceiveTimeout = new TimeSpan(1, 0, 0, 0),
                             SendTimeout = new TimeSpan(1, 0, 0, 0),
-                            MaxReceivedMessageSize = 2147483647,
+                            MaxReceivedMessageSize = int.MaxValue,
                             ReaderQuotas =
                                 new XmlDictionaryReaderQuotas
                                     {
