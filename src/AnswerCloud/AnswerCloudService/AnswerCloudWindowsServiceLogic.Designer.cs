@@ -6,7 +6,7 @@ namespace AnswerCloudLogicService
         /// Required designer variable.
         /// </summary>
         private System.ComponentModel.IContainer components = null;
-        private System.ServiceProcess.ServiceProcessInstaller AnswerCloudLogicServiceInstaller1;
+        private System.ServiceProcess.ServiceProcessInstaller AnswerCloudLogicServiceProcessInstaller;
         private System.ServiceProcess.ServiceInstaller AnswerCloudLogicServiceInstaller;
 
         /// <summary>
@@ -30,14 +30,14 @@ namespace AnswerCloudLogicService
         /// </summary>
         private void InitializeComponent()
         {
-            this.AnswerCloudLogicServiceInstaller1 = new System.ServiceProcess.ServiceProcessInstaller();
+            this.AnswerCloudLogicServiceProcessInstaller = new System.ServiceProcess.ServiceProcessInstaller();
             this.AnswerCloudLogicServiceInstaller = new System.ServiceProcess.ServiceInstaller();
             // 
-            // AnswerCloudLogicServiceInstaller1
+            // AnswerCloudLogicServiceProcessInstaller
             // 
-            this.AnswerCloudLogicServiceInstaller1.Account = System.ServiceProcess.ServiceAccount.NetworkService;
-            this.AnswerCloudLogicServiceInstaller1.Password = null;
-            this.AnswerCloudLogicServiceInstaller1.Username = null;
+            this.AnswerCloudLogicServiceProcessInstaller.Account = System.ServiceProcess.ServiceAccount.NetworkService;
+            this.AnswerCloudLogicServiceProcessInstaller.Password = null;
+            this.AnswerCloudLogicServiceProcessInstaller.Username = null;
             // 
             // AnswerCloudLogicServiceInstaller
             // 
@@ -48,7 +48,7 @@ namespace AnswerCloudLogicService
             // ProjectInstaller
             // 
             this.Installers.AddRange(new System.Configuration.Install.Installer[] {
-            this.AnswerCloudLogicServiceInstaller1,
+            this.AnswerCloudLogicServiceProcessInstaller,
             this.AnswerCloudLogicServiceInstaller});
 
         }
